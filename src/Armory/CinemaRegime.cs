@@ -1,0 +1,13 @@
+using UnityEngine;
+
+// === class CinemaRegime
+public class CinemaRegime : MonoBehaviour
+{
+	void Start() 
+	{
+	}
+
+	void Update() 
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[AddComponentMenu("Scripts/Utils/DontDestroyThisOnLoad")]
+public class DontDestroyThisOnLoad : MonoBehaviour
+{
+    void Awake()
+    {
+        DontDestroyOnLoad(this);
+    }
+}

@@ -1,0 +1,5 @@
+public enum AttackEffect {
+    Simple,
+    Medium,
+    Heavy
+}

@@ -1,0 +1,3 @@
+public enum CameraAnim {
+    FURY, FINISH, FINISH_KNIGHT, PREPARE_VIEW
+}

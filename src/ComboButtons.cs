@@ -1,0 +1,3 @@
+public enum ComboButtons {
+    Left, Right, Power, Block, Fury
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/**
+ * Крипы, враги
+ */
+[AddComponentMenu("Scripts/Creature_old")]
+public class Creature_old : Mobile {
+}

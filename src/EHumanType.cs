@@ -1,0 +1,3 @@
+public enum EHumanType {
+    Unknown, Slim, Fat, Headless
+}

@@ -1,0 +1,8 @@
+public enum EnemyType{
+	NONE,
+    Peasant,
+    Warrior,
+    Mage,
+    Gun,
+	Female
+}

@@ -1,0 +1,6 @@
+public enum HitAnim
+{
+	Simple,
+	Medium,
+	Heavy
+}

@@ -1,0 +1,13 @@
+public enum MobileState
+{
+	NONE,
+    MOVE,
+	MOVE_FAST,
+    RUN,
+    ATTACK,
+    WAIT,
+    HIT,
+    DYING,
+	FINALHIT,
+    DEATH
+};

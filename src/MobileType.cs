@@ -1,0 +1,6 @@
+public enum MobileType
+{
+	Mobile,
+	Player,
+	Creature
+}

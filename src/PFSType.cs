@@ -1,0 +1,5 @@
+public enum PFSType {
+	EMPTY,
+	TEMPBAR,
+	BAR
+}

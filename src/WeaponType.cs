@@ -1,0 +1,12 @@
+public enum WeaponType {
+	Mace,
+    Sword,
+	Axe,
+    Alebarda,
+	Staff,
+    Gun,
+	Pitchfork,
+  	DemonSword,
+	DemonFoot,
+	DemonAxe
+}
