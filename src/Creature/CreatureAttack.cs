@@ -1,10 +1,5 @@
 using UnityEngine;
 
-public enum ComboButtons {
-	LEFT,
-	RIGHT
-}
-
 public class UnitAttack {
 	private string m_animName;
 	private string m_animNameEnd;

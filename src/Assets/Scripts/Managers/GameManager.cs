@@ -11,6 +11,7 @@ public class GameManager : MonoBehaviour {
 	public string m_MenuMusic;
 	public string[] m_GameMusic;
 	public string m_BossMusic;
+	public string m_ScoresLink = "http://highscores.example/missd.php";
 	private int m_Index;
 	
 	private Levels m_currentLevel;
@@ -63,7 +64,7 @@ public class GameManager : MonoBehaviour {
 		
 		// Attach the Hiscore Script
 		m_Scores = (HiscoreTable)gameObject.AddComponent(typeof(HiscoreTable));
-		m_Scores.Initialize("http://highscores.example/missd.php", "Scores");
+		m_Scores.Initialize(m_ScoresLink, "Scores");
 	}
 	
 	public Levels CurrentLevel {

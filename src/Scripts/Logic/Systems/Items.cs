@@ -464,7 +464,7 @@ public class Weapon : Item
                 if (m_listTrail == null || m_listTrail.Count == 0) {
                     return;
                 }
-                if (attackType == AttackEffect.Light) {
+                if (attackType == AttackEffect.Simple) {
                     int random = UnityEngine.Random.Range(0, m_listTrail.Count);
                     m_currentTrail = m_listTrail[random];
                 } else if (attackType == AttackEffect.Medium) {

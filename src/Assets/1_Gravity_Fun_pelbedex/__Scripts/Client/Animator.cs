@@ -83,7 +83,7 @@ public class Animator : MonoBehaviour
     {
         if (!m_owner.isAttack())
         {
-            if (m_owner.getState() == MobileState.STOP || m_owner.getState() == MobileState.MOVE
+            if (m_owner.getState() == MobileState.NONE || m_owner.getState() == MobileState.MOVE
                        || m_owner.getState() == MobileState.MOVE_FAST || m_owner.getState() == MobileState.RUN)
             {
                 AnimDescr curDescr = m_CurDescr != null ? m_CurDescr : m_DefDescr;
@@ -265,7 +265,7 @@ public class Animator : MonoBehaviour
         }
     }
 
-    public float playHit(int num, bool useCrossFade)
+    public float playHit(int num, bool useCrossFade = true)
     {
         int hitIndex = num;
 
