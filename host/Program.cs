@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Text;
 using UnityEngine;
 
-public static class Program
+public static class Host
 {
 	public static int Main(string[] args)
 	{
