@@ -12,8 +12,9 @@ public static class IABAndroid
 		PublicKey = publicKey;
 
 		UnityEngine.GameObject managerObject = new UnityEngine.GameObject("IABAndroidManager");
-		IABAndroidManager.Attach(managerObject.AddComponent<IABAndroidManager>());
+		managerObject.AddComponent<IABAndroidManager>();
 		UnityEngine.Object.DontDestroyOnLoad(managerObject);
+		IABAndroidManager.Clear();
 	}
 
 	public static void startCheckBillingAvailableRequest()

@@ -2,8 +2,9 @@
 // its Update raises the queued billing answers, on a frame after the one the request was made in.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
-public class IABAndroidManager : UnityEngine.MonoBehaviour
+public class IABAndroidManager : MonoBehaviour
 {
 	public static event Action<bool> billingSupportedEvent;
 	public static event Action<string> purchaseSucceededEvent;
@@ -12,67 +13,38 @@ public class IABAndroidManager : UnityEngine.MonoBehaviour
 #pragma warning restore CS0067
 	public static event Action<string> purchaseFailedEvent;
 
-	// The manager made by the latest init; an older one (from an earlier run) stays idle.
-	static IABAndroidManager s_Current;
-	// Updates of the current manager so far; an answer waits until one full frame has passed.
-	static int s_Updates;
-	static readonly List<(int QueuedAt, Action Raise)> s_Answers = new List<(int QueuedAt, Action Raise)>();
+	static readonly List<KeyValuePair<int, Action>> s_Answers = new List<KeyValuePair<int, Action>>();
 
-	internal static void Attach(IABAndroidManager manager)
+	internal static void Clear()
 	{
-		s_Current = manager;
-		s_Updates = 0;
 		s_Answers.Clear();
+	}
+
+	static void Queue(Action raise)
+	{
+		s_Answers.Add(new KeyValuePair<int, Action>(Time.frameCount, raise));
 	}
 
 	internal static void QueueBillingSupported(bool supported)
 	{
-		s_Answers.Add((s_Updates, delegate
-		{
-			if (billingSupportedEvent != null)
-				billingSupportedEvent(supported);
-		}));
+		Queue(delegate { if (billingSupportedEvent != null) billingSupportedEvent(supported); });
 	}
 
 	internal static void QueuePurchaseSucceeded(string productId)
 	{
-		s_Answers.Add((s_Updates, delegate
-		{
-			if (purchaseSucceededEvent != null)
-				purchaseSucceededEvent(productId);
-		}));
+		Queue(delegate { if (purchaseSucceededEvent != null) purchaseSucceededEvent(productId); });
 	}
 
 	internal static void QueuePurchaseFailed(string productId)
 	{
-		s_Answers.Add((s_Updates, delegate
-		{
-			if (purchaseFailedEvent != null)
-				purchaseFailedEvent(productId);
-		}));
+		Queue(delegate { if (purchaseFailedEvent != null) purchaseFailedEvent(productId); });
 	}
 
 	void Update()
 	{
-		if (!ReferenceEquals(this, s_Current))
-			return;
-
-		s_Updates++;
-
-		// Due: queued before the previous Update of this manager, so never in the request's own frame.
-		List<Action> due = new List<Action>();
-		for (int i = 0; i < s_Answers.Count; )
-		{
-			if (s_Answers[i].QueuedAt < s_Updates - 1)
-			{
-				due.Add(s_Answers[i].Raise);
-				s_Answers.RemoveAt(i);
-			}
-			else
-				i++;
-		}
-
-		foreach (Action raise in due)
-			raise();
+		List<KeyValuePair<int, Action>> due = s_Answers.FindAll(a => a.Key < Time.frameCount);
+		s_Answers.RemoveAll(a => a.Key < Time.frameCount);
+		foreach (KeyValuePair<int, Action> answer in due)
+			answer.Value();
 	}
 }

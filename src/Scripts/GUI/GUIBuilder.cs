@@ -39,9 +39,12 @@ public class GUIBuilder : MonoBehaviour
 		return new Vector2((float)_width / m_Texture.width, (float)_height / m_Texture.height);
 	}
 
-	// Меш видимых элементов: слой 1 позади слоя 0
+	// Элементы встают по своим владельцам; меш видимых элементов: слой 1 позади слоя 0
 	void LateUpdate()
 	{
+		foreach (GUIElement element in m_Elements)
+			element.Transform();
+
 		List<Vector3> vertices = new List<Vector3>();
 		List<Vector2> uvs = new List<Vector2>();
 		List<int> triangles = new List<int>();

@@ -4,7 +4,7 @@ using UnityEngine;
 public class GUIElement
 {
 	public bool hidden;
-	public Vector2 offset;			// позиция относительно владельца, пиксели GUI
+	Vector2 m_Offset;
 	public Vector2 lowerLeftUV;		// угол вырезки в атласе, пиксели от левого верхнего угла
 	public Vector2 uvDimensions;	// размер вырезки в единицах UV
 
@@ -22,6 +22,13 @@ public class GUIElement
 		m_Owner = _owner;
 	}
 
+	// позиция относительно владельца, пиксели GUI; квад следует за ней сразу
+	public Vector2 offset
+	{
+		get { return m_Offset; }
+		set { m_Offset = value; Transform(); }
+	}
+
 	public GUIBuilder builder
 	{
 		get { return m_Builder; }
@@ -35,11 +42,6 @@ public class GUIElement
 	public float width
 	{
 		get { return m_Width; }
-	}
-
-	public float height
-	{
-		get { return m_Height; }
 	}
 
 	public Vector3[] corners
