@@ -4,7 +4,7 @@ using UnityEngine;
 public class GUIElement
 {
 	public bool hidden;
-	Vector2 m_Offset;
+	public Vector2 offset;			// позиция относительно владельца, пиксели GUI
 	public Vector2 lowerLeftUV;		// угол вырезки в атласе, пиксели от левого верхнего угла
 	public Vector2 uvDimensions;	// размер вырезки в единицах UV
 
@@ -20,13 +20,6 @@ public class GUIElement
 		m_Builder = _builder;
 		m_Layer = _layer;
 		m_Owner = _owner;
-	}
-
-	// позиция относительно владельца, пиксели GUI; квад следует за ней сразу
-	public Vector2 offset
-	{
-		get { return m_Offset; }
-		set { m_Offset = value; Transform(); }
 	}
 
 	public GUIBuilder builder
