@@ -87,9 +87,9 @@ public static class Host
 		{
 			if (!go.activeInHierarchy || go.layer == 9)
 				continue;
-			if (go.GetComponent<Mobile2>() != null || go.GetComponent<Bonus>() != null || go.GetComponent<DieCreature>() != null
+			if (go.GetComponent<Mobile2>() != null || go.GetComponent<Bonus>() != null || go.GetComponent<DieCreature>() != null || go.GetComponent<ArmoryDemonessa>() != null
 				|| (go.GetComponent<Renderer>() != null && go.GetComponent<Renderer>().enabled && go.transform.parent == null))
-				sb.AppendLine("  model " + go.name + " at " + go.transform.position + Describe(go));
+				sb.AppendLine("  model " + go.name + " at " + go.transform.position + " facing " + go.transform.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture) + Describe(go));
 		}
 		return sb.ToString();
 	}

@@ -196,6 +196,7 @@ public static class Scenes
 		GameObject stand = Node("Demonessa", root.transform, typeof(ArmoryDemonessa));
 		ArmoryDemonessa demonessa = stand.GetComponent<ArmoryDemonessa>();
 		demonessa.m_Demonessa = DemonModel(PlayerSkin.List[PlayerSkin.TOWEL].Name);
+		demonessa.m_Demonessa.GetComponent<Animator>().enabled = false;
 		demonessa.m_Demonessa.transform.parent = stand.transform;
 		demonessa.m_Weapon = WeaponModel(PlayerWeapon.List[PlayerWeapon.BRUSH].Name);
 		demonessa.m_Weapon.transform.parent = stand.transform;
@@ -376,6 +377,7 @@ public static class Scenes
 			creature.m_prefabCreature = Template(() => CreatureModel(name, weapon, body, attackLength, attacks));
 
 			GameObject dead = Node(name + " dead", null, typeof(Rigidbody), typeof(AudioSource), typeof(SoundSystem), typeof(DieCreature));
+			dead.GetComponent<Rigidbody>().mass = 50;	// a body's weight: DieManager's blow of 200 throws it a few metres
 			dead.GetComponent<SoundSystem>().m_AudioSource = dead.audio;
 			dead.GetComponent<SoundSystem>().m_deathVoice = new[] { Clip(name + " death") };
 			Renders(Node(body, dead.transform), typeof(SkinnedMeshRenderer));

@@ -469,6 +469,8 @@ namespace UnityEngine
 					if (engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false))
 						f.SetValue(dst, CopyValue(f.GetValue(src), map, engine));
 				}
+			if (src is Behaviour && !((Behaviour)src).enabled)
+				((Behaviour)dst).enabled = false;
 			dst.OnCloned();
 		}
 

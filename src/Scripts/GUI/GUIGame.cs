@@ -293,6 +293,12 @@ public class GUIGame : MonoBehaviour
                             }
                             else
                             {
+                                if (m_MenuHelp.hitTest(vTouchPos))
+                                {
+                                    ClickHelp();
+                                    return;
+                                }
+
                                 if (m_rectMenuExit.Contains(vTouchPos))
                                 {
                                     GUIWindow.Quit.Instantiate();

@@ -49,7 +49,7 @@ public class CameraControl : MonoBehaviour
 		m_effect = ECameraEffect.ActionCam;
 		m_actionPoint = _point;
 		Time.timeScale = 0.5f;
-		m_effectEnd = Time.realtimeSinceStartup + _seconds / Time.timeScale;
+		m_effectEnd = Time.time + _seconds;
 	}
 
 	void LateUpdate()
@@ -61,7 +61,7 @@ public class CameraControl : MonoBehaviour
 
 		if (m_effect == ECameraEffect.ActionCam)
 		{
-			if (Time.realtimeSinceStartup >= m_effectEnd)
+			if (Time.time >= m_effectEnd)
 			{
 				m_effect = ECameraEffect.None;
 				Time.timeScale = 1;
