@@ -44,8 +44,8 @@ public static class Host
 	{
 		switch (w[0])
 		{
-			case "wait": Engine.Run(F(w[1])); return true;
-			case "frames": for (int i = 0; i < (int)F(w[1]) && !Engine.QuitRequested; i++) Engine.Step(); return true;
+			case "wait": Frames((int)Math.Round(F(w[1]) / Time.frameStep)); return true;
+			case "frames": Frames((int)F(w[1])); return true;
 			case "tap": Input.TouchDown(0, F(w[1]), F(w[2])); Engine.Step(); Input.TouchUp(0); Engine.Step(); return true;
 			case "down": Input.TouchDown((int)F(w[1]), F(w[2]), F(w[3])); Engine.Step(); return true;
 			case "move": Input.TouchMove((int)F(w[1]), F(w[2]), F(w[3])); Engine.Step(); return true;
@@ -55,6 +55,19 @@ public static class Host
 			case "quit": s_Quit = true; return true;
 		}
 		return false;
+	}
+
+	// frames at the pace of a phone: one a frame step of real time
+	static void Frames(int n)
+	{
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 0; i < n && !Engine.QuitRequested; i++)
+		{
+			Engine.Step();
+			int ahead = (int)((i + 1) * Time.frameStep * 1000 - clock.ElapsedMilliseconds);
+			if (ahead > 0)
+				System.Threading.Thread.Sleep(ahead);
+		}
 	}
 
 	// what the last frame showed: IMGUI items, sprite quads, sounds, models in the world
