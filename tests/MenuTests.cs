@@ -15,15 +15,6 @@ public class MenuTests
 		return Path.Combine(Path.GetTempPath(), "missd-menu-" + Guid.NewGuid() + ".json");
 	}
 
-	private static int FreePort()
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		return port;
-	}
-
 	// a preferences file holding a checkpoint, as WaveManager's save leaves it
 	private static string SavedGame()
 	{
@@ -187,7 +178,7 @@ public class MenuTests
 	[Fact]
 	public void LeaderboardShowsTheLocalAndTheOnlineTables()
 	{
-		int port = FreePort();
+		int port = Play.FreePort();
 		HttpListener server = HiscoreServer.Start(port);
 		try
 		{
@@ -233,7 +224,7 @@ public class MenuTests
 	[Fact]
 	public void MalformedServerTableIsADataError()
 	{
-		int port = FreePort();
+		int port = Play.FreePort();
 		HttpListener server = new HttpListener();
 		server.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		server.Start();

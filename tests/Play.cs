@@ -36,6 +36,16 @@ public static class Play
 		Engine.Step();
 	}
 
+	// a loopback port nothing listens on, for a score server of the test's own
+	public static int FreePort()
+	{
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
 	public static string Screen() { return Host.Screen(); }
 
 	public static GUI.Item Item(string kind, string text)
