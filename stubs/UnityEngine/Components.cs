@@ -99,22 +99,8 @@ namespace UnityEngine
 	{
 		public bool orthographic;
 		public float orthographicSize = 5;
-		public float fieldOfView = 60;
-		public int cullingMask = -1;
-		public float depth;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-
-		public static Camera main
-		{
-			get
-			{
-				foreach (Camera c in FindObjectsOfType(typeof(Camera)))
-					if (c.tag == "MainCamera" && c.enabled)
-						return c;
-				return null;
-			}
-		}
 
 		// orthographic cameras: the view's centre at the camera, orthographicSize half its height
 		public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -155,7 +141,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1;
-		public bool playOnAwake;
 		public bool ignoreListenerVolume;
 
 		public bool isPlaying { get { return m_Playing && clip != null && (loop || Time.time - m_Start < clip.length); } }
@@ -203,7 +188,6 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return time / clip.length; } set { time = value * clip.length; } }
 	}
 
 	public class Animation : Behaviour

@@ -466,7 +466,7 @@ namespace UnityEngine
 				{
 					if (f.Name == "m_Awoken" || f.Name == "m_Started")
 						continue;
-					if (engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+					if (engine || f.IsPublic)
 						f.SetValue(dst, CopyValue(f.GetValue(src), map, engine));
 				}
 			if (src is Behaviour && !((Behaviour)src).enabled)

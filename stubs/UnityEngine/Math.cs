@@ -121,8 +121,6 @@ namespace UnityEngine
 
 		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
 
-		public void SetFromToRotation(Vector3 a, Vector3 b) { this = LookRotation(b) * Inverse(LookRotation(a)); }
-
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
@@ -243,7 +241,6 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1, 1, 1); } }
 		public static Color red { get { return new Color(1, 0, 0); } }
 		public static Color blue { get { return new Color(0, 0, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 	}
 
 	public struct Rect

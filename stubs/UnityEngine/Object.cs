@@ -112,15 +112,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public T[] GetComponentsInChildren<T>() where T : Component
-		{
-			List<T> list = new List<T>();
-			foreach (GameObject go in Engine.Hierarchy(this))
-				foreach (Component c in go.m_Components)
-					if (c is T)
-						list.Add((T)c);
-			return list.ToArray();
-		}
 
 		public void SetActive(bool value)
 		{
@@ -237,9 +228,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value }), methodName);
 		}
 		public void StopCoroutine(string methodName) { Engine.s_Coroutines.RemoveAll(c => c.owner == this && c.method == methodName); }
-		public void StopAllCoroutines() { Engine.s_Coroutines.RemoveAll(c => c.owner == this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -275,7 +263,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
-		public int childCount { get { return m_Children.Count; } }
 
 		public Vector3 lossyScale { get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); } }
 
@@ -312,7 +299,6 @@ namespace UnityEngine
 		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-		public void Translate(Vector3 v) { position += v; }
 
 		public Transform Find(string n)
 		{
@@ -341,7 +327,4 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 }

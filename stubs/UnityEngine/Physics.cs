@@ -69,8 +69,6 @@ namespace UnityEngine
 
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-
 	public class ControllerColliderHit
 	{
 		public Collider collider;
@@ -105,7 +103,6 @@ namespace UnityEngine
 		public float height = 2f;
 		public Vector3 center = new Vector3(0, 1, 0);
 		public Vector3 velocity;
-		public bool isGrounded;
 
 		public override Bounds bounds
 		{
@@ -113,17 +110,15 @@ namespace UnityEngine
 		}
 
 		// moves by the motion, stopping on the ground
-		public CollisionFlags Move(Vector3 motion)
+		public void Move(Vector3 motion)
 		{
 			Vector3 from = transform.position, to = from + motion;
 			float bottom = center.y - height * 0.5f;
-			isGrounded = to.y + bottom <= 0;
-			if (isGrounded)
+			if (to.y + bottom < 0)
 				to.y = -bottom;
 			transform.position = to;
 			if (Time.deltaTime > 0)
 				velocity = (to - from) / Time.deltaTime;
-			return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 		}
 	}
 
