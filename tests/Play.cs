@@ -67,4 +67,13 @@ public static class Play
 		Frames(5);
 		Assert.Equal("level_bath", Application.loadedLevelName);
 	}
+
+	// Play on the main menu with a save, then Continue in the Play window
+	public static void Continue()
+	{
+		Tap(800, 130);
+		Frames(1);
+		TapItem("Button", "Continue");
+		Frames(5);
+	}
 }

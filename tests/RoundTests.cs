@@ -84,10 +84,7 @@ public class RoundTests
 		// the unlocks and the checkpoint outlive the run
 		Play.Boot(prefs);
 		Assert.True(PlayerSkin.List[PlayerSkin.LARA].Complete);
-		Play.Tap(800, 130);
-		Play.Frames(1);
-		Play.TapItem("Button", "Continue");
-		Play.Frames(5);
+		Play.Continue();
 		Assert.Equal("bridge_1", Application.loadedLevelName);
 	}
 
@@ -99,10 +96,7 @@ public class RoundTests
 		GameSaveData save = new GameSaveData();
 		save.Name = "village";
 		SaveLoad.Save(save);
-		Play.Tap(800, 130);
-		Play.Frames(1);
-		Play.TapItem("Button", "Continue");
-		Play.Frames(5);
+		Play.Continue();
 		Assert.Equal("village", Application.loadedLevelName);
 		Play.Wait(3);
 
@@ -185,10 +179,7 @@ public class RoundTests
 		Assert.Equal(PlayerSkin.REMBO, Player.instance.SkinID);
 
 		Play.Boot(prefs);
-		Play.Tap(800, 130);
-		Play.Frames(1);
-		Play.TapItem("Button", "Continue");
-		Play.Frames(5);
+		Play.Continue();
 		Assert.Equal("level_bath", Application.loadedLevelName);
 		Assert.Equal(2, WaveManager.instance.curIndexWave);
 		Assert.Equal(PlayerSkin.REMBO, Player.instance.SkinID);
