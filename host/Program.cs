@@ -103,6 +103,10 @@ public static class Host
 			if (go.GetComponent<Mobile2>() != null || go.GetComponent<Bonus>() != null || go.GetComponent<DieCreature>() != null || go.GetComponent<ArmoryDemonessa>() != null
 				|| (go.GetComponent<Renderer>() != null && go.GetComponent<Renderer>().enabled && go.transform.parent == null))
 				sb.AppendLine("  model " + go.name + " at " + go.transform.position + " facing " + go.transform.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture) + Describe(go));
+			else if (go.GetComponent<ParticleEmitter>() != null || go.GetComponent<ParticleRenderer>() != null)
+				sb.AppendLine("  effect " + go.name + " at " + go.transform.position);
+			else if (go.GetComponent<DrawPFSMap>() != null)
+				sb.AppendLine("  pathfinding view" + Cells(go.GetComponent<MeshFilter>().mesh));
 		}
 		return sb.ToString();
 	}
@@ -110,8 +114,35 @@ public static class Host
 	static string Describe(GameObject go)
 	{
 		Mobile2 mob = go.GetComponent<Mobile2>();
+		ArmoryDemonessa stand = go.GetComponent<ArmoryDemonessa>();
+		Renderer shown = go.GetComponent<Renderer>();
 		if (mob != null)
-			return " hp " + mob.Hp + " " + mob.getState();
+			return " hp " + mob.Hp + " " + mob.getState() + Playing(mob.m_model);
+		if (stand != null)
+			return " wearing " + stand.m_Demonessa.name + " with " + stand.m_Weapon.name + Playing(stand.m_Demonessa);
+		if (shown != null && shown.sharedMaterial != null && shown.sharedMaterial.color.a < 1)
+			return " alpha " + shown.sharedMaterial.color.a.ToString("0.00", CultureInfo.InvariantCulture);
 		return "";
+	}
+
+	static string Playing(GameObject model)
+	{
+		return model != null && model.animation != null && model.animation.ShownClip != null ? " playing " + model.animation.ShownClip : "";
+	}
+
+	// the pathfinding view's cells (a quad each) counted by colour
+	static string Cells(Mesh mesh)
+	{
+		SortedDictionary<string, int> count = new SortedDictionary<string, int>();
+		for (int q = 0; q < mesh.colors.Length; q += 4)
+		{
+			Color c = mesh.colors[q];
+			string key = string.Format(CultureInfo.InvariantCulture, "rgba({0}, {1}, {2}, {3})", c.r, c.g, c.b, c.a);
+			count[key] = count.TryGetValue(key, out int n) ? n + 1 : 1;
+		}
+		StringBuilder sb = new StringBuilder(" " + mesh.colors.Length / 4 + " cells:");
+		foreach (KeyValuePair<string, int> pair in count)
+			sb.Append(" " + pair.Value + " " + pair.Key);
+		return sb.ToString();
 	}
 }

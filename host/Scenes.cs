@@ -114,8 +114,9 @@ public static class Scenes
 	static GameObject Animated(string name, Transform parent, float length, params string[] clips)
 	{
 		GameObject go = Node(name, parent, typeof(Animation));
+		// the long clips hold their events: the fury's blow lands at frame 62, its effect lasts to frame 67
 		foreach (string clip in clips)
-			go.animation.AddClip(new AnimationClip(clip, clip.StartsWith("death") || clip.StartsWith("finish") ? 2.0f : length), clip);
+			go.animation.AddClip(new AnimationClip(clip, clip == "attack_fury" ? 70 * Utils.AnimTimeFrame : clip.StartsWith("death") || clip.StartsWith("finish") ? 2.0f : length), clip);
 		return go;
 	}
 
@@ -191,8 +192,7 @@ public static class Scenes
 	static GameObject BuildArmory()
 	{
 		GameObject root = Node("Armory", null);
-		GameObject gui = SpriteRoot("ArmoryGUI", root.transform);
-		GUIArmory armory = gui.AddComponent<GUIArmory>();
+		// the stand first: its Start finds the model's renderer, which GUIArmory's Start changes the skin of
 		GameObject stand = Node("Demonessa", root.transform, typeof(ArmoryDemonessa));
 		ArmoryDemonessa demonessa = stand.GetComponent<ArmoryDemonessa>();
 		demonessa.m_Demonessa = DemonModel(PlayerSkin.List[PlayerSkin.TOWEL].Name);
@@ -200,6 +200,7 @@ public static class Scenes
 		demonessa.m_Demonessa.transform.parent = stand.transform;
 		demonessa.m_Weapon = WeaponModel(PlayerWeapon.List[PlayerWeapon.BRUSH].Name);
 		demonessa.m_Weapon.transform.parent = stand.transform;
+		GUIArmory armory = SpriteRoot("ArmoryGUI", root.transform).AddComponent<GUIArmory>();
 		armory.m_Demonessa = demonessa;
 		return root;
 	}

@@ -106,11 +106,17 @@ public class LevelTests
 		Assert.True(list.Count > 0);
 
 		Play.Tap(930, 330);
-		Play.Wait(3f);
+		// the blow lands at frame 62 of the fury; the cinema mode, the GUI hidden, lasts past it
+		Play.Wait(2f);
+		Assert.NotEmpty(list);
+		Play.Wait(0.1f);
+		Assert.Empty(list);
+		Assert.DoesNotContain("sprite GUI atlas (520, 0)", Play.Screen());
+		Play.Wait(1f);
+		Assert.Contains("sprite GUI atlas (520, 0)", Play.Screen());
 
 		Assert.Equal(0, Player.instance.furyValue);
 		Assert.Equal(1, GameManager.instance.Stats.FuryAttacks);
-		Assert.Empty(list);
 		Assert.DoesNotContain("(163, 372) at (876, 268", Play.Screen());
 	}
 

@@ -12,6 +12,7 @@ public class RoundTests
 		Play.Boot();
 		Play.NewGame();
 		Play.Wait(3);
+		Player.instance.changeSkin(PlayerSkin.REMBO);
 
 		Play.Tap(860, 30);
 		Assert.Equal(0f, Time.timeScale);
@@ -21,6 +22,7 @@ public class RoundTests
 		Play.Tap(600, 50);
 		Play.Frames(2);
 		Assert.Contains("sprite ArmoryGUI atlas (0, 768)", Play.Screen());
+		Assert.Contains("wearing Demon Girl Rembo(Clone)", Play.Screen());
 		Play.Tap(193, 110);
 		Play.Tap(109, 350);
 		Play.Tap(100, 720);
@@ -68,7 +70,12 @@ public class RoundTests
 		BeatLevel();
 		Play.Frames(2);
 		Assert.NotNull(Play.Item("Label", "Level Complete"));
-		Play.Wait(8);
+		// three seconds on, the screen fades to black over two
+		Play.Wait(3.5f);
+		float alpha = Play.Item("Texture", "black").alpha;
+		Play.Wait(1);
+		Assert.True(alpha > 0 && alpha < Play.Item("Texture", "black").alpha && Play.Item("Texture", "black").alpha < 1, Play.Screen());
+		Play.Wait(3.5f);
 		Assert.Equal("Statistics", Application.loadedLevelName);
 		Assert.True(PlayerSkin.List[PlayerSkin.LARA].Complete);
 		Assert.True(SaveLoad.HaveSave);
@@ -220,10 +227,10 @@ public class RoundTests
 		Play.Boot();
 		Play.NewGame();
 		Play.Wait(3);
-		Transform mesh = RoundManager.instance.m_levelMesh.transform;
-		Assert.Equal("Candle Flame(Clone)", Utils.FindNode(mesh, "Candle Flame Point 02").GetChild(0).name);
-		Assert.Equal("Bubbles(Clone)", Utils.FindNode(mesh, "Bubble Point 01").GetChild(0).name);
-		Assert.Equal("Leaves(Clone)", Utils.FindNode(mesh, "Leavs Point 01").GetChild(0).name);
+		string screen = Play.Screen();
+		Assert.Contains("effect Candle Flame(Clone) at (5.0, 1.0, 10.0)", screen);
+		Assert.Contains("effect Bubbles(Clone) at (0.0, 0.0, -10.0)", screen);
+		Assert.Contains("effect Leaves(Clone) at (0.0, 5.0, 12.0)", screen);
 
 		// a boss next to the player strikes the ground again and again
 		WaveManager.instance.setCurrentWave(999);
@@ -244,6 +251,8 @@ public class RoundTests
 			{
 				float a = first.GetComponent<MeshRenderer>().material.color.a;
 				Assert.True(a <= alpha);
+				if (a < 0.5f && alpha >= 0.5f)
+					Assert.Contains(" alpha " + a.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), Play.Screen());
 				alpha = a;
 			}
 		}
@@ -259,9 +268,10 @@ public class RoundTests
 		Play.Boot();
 		Play.NewGame();
 		Play.Frames(2);
+		// the map's wall and the row and column past it are red
+		Assert.Contains("pathfinding view 4225 cells:", Play.Screen());
+		Assert.Contains(" 381 rgba(1, 0, 0, 0.5)", Play.Screen());
 		Mesh mesh = ((MeshFilter)Object.FindObjectOfType<DrawPFSMap>().GetComponent(typeof(MeshFilter))).mesh;
-		Assert.Equal(65 * 65 * 4, mesh.vertices.Length);
-		Assert.Equal(65 * 65 * 6, mesh.triangles.Length);
 		Color gray = new Color(0.5f, 0.5f, 0.5f, 0.5f), red = new Color(1, 0, 0, 0.5f);
 		Assert.Equal(gray, mesh.colors[(32 * 65 + 32) * 4]);
 		Assert.Equal(red, mesh.colors[0]);

@@ -195,6 +195,7 @@ namespace UnityEngine
 		public List<AnimationClip> clips = new List<AnimationClip>();
 		public WrapMode wrapMode;
 		Dictionary<string, AnimationState> m_States;
+		string m_Sampled;
 
 		Dictionary<string, AnimationState> States
 		{
@@ -246,7 +247,11 @@ namespace UnityEngine
 		public void Stop() { foreach (AnimationState s in States.Values) { s.enabled = false; s.time = 0; } }
 		public void Stop(string n) { AnimationState s = this[n]; if (s != null) { s.enabled = false; s.time = 0; } }
 
-		public void Sample() { }
+		// the pose a sample takes is the enabled clip's; it stays when the clip is disabled again
+		public void Sample() { foreach (AnimationState s in States.Values) if (s.enabled) { m_Sampled = s.name; break; } }
+
+		// driver: the clip the model shows: one that plays, else the one last sampled
+		public string ShownClip { get { foreach (AnimationState s in States.Values) if (s.enabled) return s.name; return m_Sampled; } }
 
 		internal override void OnCloned() { m_States = null; }
 

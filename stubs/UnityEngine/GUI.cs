@@ -89,7 +89,8 @@ namespace UnityEngine
 		{
 			public string kind, text;
 			public Rect rect;
-			public override string ToString() { return kind + " " + rect + (string.IsNullOrEmpty(text) ? "" : " \"" + text.Replace("\n", "\\n") + "\""); }
+			public float alpha = 1;
+			public override string ToString() { return kind + " " + rect + (string.IsNullOrEmpty(text) ? "" : " \"" + text.Replace("\n", "\\n") + "\"") + (alpha < 1 ? " alpha " + alpha.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : ""); }
 		}
 
 		static GUISkin s_DefaultSkin = new GUISkin();
@@ -103,6 +104,7 @@ namespace UnityEngine
 
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		public static Color contentColor = Color.white;
+		public static Color color = Color.white;
 		public static int depth;
 
 		public static GUISkin skin { get { return s_Skin ?? s_DefaultSkin; } set { s_Skin = value; } }
@@ -140,7 +142,7 @@ namespace UnityEngine
 					if (b.m_Destroyed || !b.enabled || !b.gameObject.activeInHierarchy)
 						continue;
 					matrix = Matrix4x4.identity;
-					contentColor = Color.white;
+					contentColor = color = Color.white;
 					s_Offset = new Vector2(0, 0);
 					s_Owner = b;
 					s_Id = 0;
@@ -164,7 +166,7 @@ namespace UnityEngine
 		static void Draw(string kind, Rect r, string text)
 		{
 			if (Event.current != null && Event.current.type == EventType.Repaint)
-				s_Drawing.Add(new Item { kind = kind, rect = ToScreen(r), text = text });
+				s_Drawing.Add(new Item { kind = kind, rect = ToScreen(r), text = text, alpha = color.a });
 		}
 
 		static bool Under(Rect r) { return ToScreen(r).Contains(Event.current.mousePosition); }

@@ -24,11 +24,6 @@ public class FadeScene : MonoBehaviour
 	float m_startTime;
 	float m_alpha;
 
-	public float alpha
-	{
-		get { return m_alpha; }
-	}
-
 	public void addFadeData(FadeData _data)
 	{
 		m_listFade.Add(_data);
@@ -65,6 +60,7 @@ public class FadeScene : MonoBehaviour
 		if (m_alpha <= 0)
 			return;
 
+		GUI.color = new Color(1, 1, 1, m_alpha);
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), m_Texture, ScaleMode.StretchToFill);
 	}
 }
