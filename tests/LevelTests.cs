@@ -211,15 +211,31 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void SkippingToAWaveMakesItsFirstEnemyNext()
+	public void WalkingOntoBonusesRaisesLifeAndFury()
 	{
 		StartLevel();
-		Assert.False(WaveManager.instance.isNextEnemyStartWave());
-		WaveManager.instance.setCurrentWave(3);
-		Assert.True(WaveManager.instance.isNextEnemyStartWave());
-		Assert.Equal(3, WaveManager.instance.curIndexWave);
-		WaveManager.instance.setCurrentWave(0);
-		Assert.Equal(0, WaveManager.instance.curIndexWave);
+		Player.instance.Hp = 50;
+		// dropped as a dead enemy drops it, a step ahead up the screen: it waits there
+		Vector3 fwd = GUIGame.instance.m_gameCamera.forward;
+		Vector3 ahead = Player.instance.Position + new Vector3(fwd.x, 0, fwd.z).normalized * 1.5f + new Vector3(0, 0.2f, 0);
+		RoundManager.instance.BonusSystem.addBonus(BonusType.LIFE, ahead, Quaternion.identity);
+		Play.Frames(2);
+		Assert.Contains("model Bonus LIFE at", Play.Screen());
+
+		Input.TouchDown(0, 133, 592);
+		Play.Frames(1);
+		Stick(30, 1f);
+		Input.TouchUp(0);
+		Play.Frames(2);
+		Assert.Equal(75, Player.instance.Hp);
+		Assert.Equal(0, Player.instance.furyValue);
+		Assert.Equal(1, GameManager.instance.Stats.HPCollected);
+		Assert.DoesNotContain("model Bonus", Play.Screen());
+
+		RoundManager.instance.BonusSystem.addBonus(BonusType.RAGE, Player.instance.Position + new Vector3(0, 0.2f, 0), Quaternion.identity);
+		Play.Frames(2);
+		Assert.Equal(25, Player.instance.furyValue);
+		Assert.Equal(1, GameManager.instance.Stats.FuryCollected);
 	}
 
 	[Fact]

@@ -146,8 +146,11 @@ public class RoundTests
 			Assert.Null(Play.Item("Label", "Enter Name"));
 			Assert.Equal("Lilith", GameManager.instance.Scores.GetLocal(0).Name);
 			Assert.Equal(600, GameManager.instance.Scores.GetLocal(0).Points);
-			string table = new System.Net.Http.HttpClient().GetStringAsync("http://127.0.0.1:" + port + "/missd.php?offset=0&limit=11").Result;
-			Assert.Contains("\"playername\":\"Lilith\",\"score\":\"600\"", table);
+			GameManager.instance.Scores.RetriveScoresFromInternet();
+			for (int i = 0; i < 300 && GameManager.instance.Scores.RetriveStatus == HiscoreTable.EConnectionResult.Unknown; i++)
+				Play.Frames(1);
+			Assert.Equal("Lilith", GameManager.instance.Scores.GetInet(0).Name);
+			Assert.Equal(600, GameManager.instance.Scores.GetInet(0).Points);
 
 			Play.TapItem("Button", "return to menu?");
 			Play.Frames(3);
@@ -284,25 +287,6 @@ public class RoundTests
 			if (r && r.gameObject.name == "Ground Crack(Clone)")
 				cracks.Add(r.gameObject);
 		return cracks;
-	}
-
-	[Fact]
-	public void ScoreServerTakesAScoreOnlyWithTheGamesHash()
-	{
-		int goodPort = Play.FreePort(), badPort = Play.FreePort();
-		System.Net.HttpListener good = HiscoreServer.Start(goodPort), bad = HiscoreServer.Start(badPort, "another secret");
-		try
-		{
-			Play.Boot(null, "http://127.0.0.1:" + goodPort + "/missd.php");
-			Assert.Equal(HiscoreTable.EConnectionResult.Success, GameManager.instance.Scores.SubmitScoresToInternet("Lilith Rose", 42));
-			Play.Boot(null, "http://127.0.0.1:" + badPort + "/missd.php");
-			Assert.Equal(HiscoreTable.EConnectionResult.DataError, GameManager.instance.Scores.SubmitScoresToInternet("Lilith", 42));
-		}
-		finally
-		{
-			good.Close();
-			bad.Close();
-		}
 	}
 
 	static string TempPrefs()

@@ -17,10 +17,11 @@ using System.Web;
 
 public static class HiscoreServer
 {
-	public const string DefaultSecret = "YOUR_SECRET_KEY";
+	// the key HiscoreTable hashes with
+	const string Secret = "YOUR_SECRET_KEY";
 
 	// Listens on http://127.0.0.1:port/ (any path) on a background thread; Close() the listener to stop.
-	public static HttpListener Start(int port, string secret = DefaultSecret)
+	public static HttpListener Start(int port)
 	{
 		HttpListener listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port.ToString(CultureInfo.InvariantCulture) + "/");
@@ -45,7 +46,7 @@ public static class HiscoreServer
 
 				try
 				{
-					Answer(context, scores, secret);
+					Answer(context, scores);
 				}
 				catch (Exception e)
 				{
@@ -60,7 +61,7 @@ public static class HiscoreServer
 		return listener;
 	}
 
-	static void Answer(HttpListenerContext context, List<(string Name, int Score)> scores, string secret)
+	static void Answer(HttpListenerContext context, List<(string Name, int Score)> scores)
 	{
 		HttpListenerRequest request = context.Request;
 		string answer;
@@ -72,7 +73,7 @@ public static class HiscoreServer
 			{
 				body = reader.ReadToEnd();
 			}
-			answer = Submit(HttpUtility.ParseQueryString(body, Encoding.UTF8), scores, secret) ? "1" : "-1";
+			answer = Submit(HttpUtility.ParseQueryString(body, Encoding.UTF8), scores) ? "1" : "-1";
 		}
 		else
 		{
@@ -86,7 +87,7 @@ public static class HiscoreServer
 		context.Response.Close();
 	}
 
-	static bool Submit(NameValueCollection form, List<(string Name, int Score)> scores, string secret)
+	static bool Submit(NameValueCollection form, List<(string Name, int Score)> scores)
 	{
 		string name = form["cc_playername"];
 		string scoreText = form["cc_score"];
@@ -97,7 +98,7 @@ public static class HiscoreServer
 			return false;
 		if (!int.TryParse(scoreText, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out score))
 			return false;
-		if (hash != Md5Hex(secret + name + scoreText))
+		if (hash != Md5Hex(Secret + name + scoreText))
 			return false;
 
 		lock (scores)
@@ -143,14 +144,12 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		int port;
-		if (args.Length < 1 || args.Length > 2 || !int.TryParse(args[0], NumberStyles.None, CultureInfo.InvariantCulture, out port) || port < 1 || port > 65535)
+		if (args.Length != 1 || !int.TryParse(args[0], NumberStyles.None, CultureInfo.InvariantCulture, out port) || port < 1 || port > 65535)
 		{
-			Console.Error.WriteLine("usage: HiscoreServer PORT [SECRET]");
+			Console.Error.WriteLine("usage: HiscoreServer PORT");
 			return 2;
 		}
-		string secret = args.Length > 1 ? args[1] : HiscoreServer.DefaultSecret;
-
-		HttpListener listener = HiscoreServer.Start(port, secret);
+		HttpListener listener = HiscoreServer.Start(port);
 		Console.WriteLine("HiscoreServer listening on http://127.0.0.1:" + port.ToString(CultureInfo.InvariantCulture) + "/");
 
 		ManualResetEvent stop = new ManualResetEvent(false);

@@ -5,12 +5,8 @@ public static class IABAndroid
 {
 	static bool s_PayNextPurchase;
 
-	public static string PublicKey { get; private set; }
-
 	public static void init(string publicKey)
 	{
-		PublicKey = publicKey;
-
 		UnityEngine.GameObject managerObject = new UnityEngine.GameObject("IABAndroidManager");
 		managerObject.AddComponent<IABAndroidManager>();
 		UnityEngine.Object.DontDestroyOnLoad(managerObject);

@@ -40,22 +40,10 @@ public class JSONObject
 		}
 	}
 
-	// Items of an array, fields of an object, 0 for a plain value.
+	// Items of an array, 0 for anything else.
 	public int Count
 	{
-		get
-		{
-			if (m_Element.ValueKind == JsonValueKind.Array)
-				return m_Element.GetArrayLength();
-			if (m_Element.ValueKind == JsonValueKind.Object)
-			{
-				int count = 0;
-				foreach (JsonProperty property in m_Element.EnumerateObject())
-					count++;
-				return count;
-			}
-			return 0;
-		}
+		get { return m_Element.ValueKind == JsonValueKind.Array ? m_Element.GetArrayLength() : 0; }
 	}
 
 	public bool HasField(string field)

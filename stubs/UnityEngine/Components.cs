@@ -12,14 +12,12 @@ namespace UnityEngine
 		Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 
-		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
 
 		public Material() { }
 		public Material(Material source)
 		{
 			name = source.name;
-			mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset;
 			m_Colors = new Dictionary<string, Color>(source.m_Colors);
 			m_Floats = new Dictionary<string, float>(source.m_Floats);
@@ -60,7 +58,7 @@ namespace UnityEngine
 
 	public class ParticleEmitter : Component { public bool emit = true; }
 
-	public class GUITexture : Behaviour { public Texture texture; }
+	public class GUITexture : Behaviour { }
 
 	public class Mesh : Object
 	{
@@ -81,7 +79,6 @@ namespace UnityEngine
 		Mesh m_Mesh;
 
 		public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } set { m_Mesh = value; } }
-		public Mesh sharedMesh { get { return mesh; } set { m_Mesh = value; } }
 
 		internal override void OnCloned() { m_Mesh = null; }
 	}
@@ -92,7 +89,6 @@ namespace UnityEngine
 
 		public TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public byte[] bytes { get { return m_Bytes; } }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
 	}
 
 	public class Camera : Behaviour
@@ -108,14 +104,6 @@ namespace UnityEngine
 			float h = orthographicSize, w = h * aspect;
 			return transform.position + transform.right * ((p.x / Screen.width * 2 - 1) * w)
 				+ transform.up * ((p.y / Screen.height * 2 - 1) * h) + transform.forward * p.z;
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 d = p - transform.position;
-			float h = orthographicSize, w = h * aspect;
-			return new Vector3((Vector3.Dot(d, transform.right) / w + 1) / 2 * Screen.width,
-				(Vector3.Dot(d, transform.up) / h + 1) / 2 * Screen.height, Vector3.Dot(d, transform.forward));
 		}
 	}
 
@@ -193,7 +181,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public List<AnimationClip> clips = new List<AnimationClip>();
-		public WrapMode wrapMode;
 		Dictionary<string, AnimationState> m_States;
 		string m_Sampled;
 
@@ -220,8 +207,6 @@ namespace UnityEngine
 		public AnimationClip clip { get { return clips.Count > 0 ? clips[0] : null; } }
 
 		public AnimationState this[string n] { get { AnimationState s; return n != null && States.TryGetValue(n, out s) ? s : null; } }
-
-		public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.enabled) return true; return false; } }
 
 		public bool IsPlaying(string n) { AnimationState s = this[n]; return s != null && s.enabled; }
 
@@ -263,7 +248,7 @@ namespace UnityEngine
 						if (s.enabled)
 						{
 							s.time += Time.deltaTime * s.speed;
-							WrapMode mode = s.wrapMode == WrapMode.Default ? a.wrapMode : s.wrapMode;
+							WrapMode mode = s.wrapMode;
 							if (s.time < s.length)
 								continue;
 							if (mode == WrapMode.Loop || mode == WrapMode.PingPong)

@@ -33,7 +33,6 @@ namespace UnityEngine
 		static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 
 		public static bool QuitRequested { get; internal set; }
-		public static string LoadedLevel { get; private set; }
 		public static Action<string> SceneLoaded;
 
 		// ---- driver surface ----
@@ -53,7 +52,7 @@ namespace UnityEngine
 				DestroyNow(go);
 			s_Roots.Clear(); s_Destroy.Clear(); s_Invokes.Clear(); s_Coroutines.Clear(); s_Loads.Clear();
 			s_Scenes.Clear(); s_ResourceMakers.Clear(); s_Resources.Clear();
-			QuitRequested = false; LoadedLevel = null;
+			QuitRequested = false; Application.loadedLevelName = null;
 			Time.Reset(); Input.Reset(); GUI.Reset();
 		}
 
@@ -292,7 +291,7 @@ namespace UnityEngine
 						if (!go.m_Keep)
 							DestroyNow(go);
 					s_Invokes.RemoveAll(p => p.owner.m_Destroyed);
-					LoadedLevel = load[0];
+					Application.loadedLevelName = load[0];
 				}
 				if (SceneLoaded != null)
 					SceneLoaded(load[0]);
@@ -523,7 +522,7 @@ namespace UnityEngine
 		public static int frameCount { get; private set; }
 
 		// driver: the fixed frame step in seconds
-		public static float frameStep { get { return s_Step; } set { s_Step = value; } }
+		public static float frameStep { get { return s_Step; } }
 
 		internal static void Advance()
 		{
@@ -544,7 +543,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate = 60;
-		public static string loadedLevelName { get { return Engine.LoadedLevel; } }
+		public static string loadedLevelName { get; internal set; }
 
 		public static void LoadLevel(string name) { Engine.QueueLoad(name, false); }
 		public static void LoadLevelAdditive(string name) { Engine.QueueLoad(name, true); }
@@ -581,12 +580,9 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		// driver: where the log lines go
-		public static Action<string> logHandler = Console.WriteLine;
-
-		public static void Log(object message) { logHandler("" + message); }
-		public static void LogError(object message) { logHandler("Error: " + message); }
-		public static void LogException(Exception e) { logHandler("Exception: " + e); }
+		public static void Log(object message) { Console.WriteLine(message); }
+		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}

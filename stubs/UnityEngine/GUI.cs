@@ -34,7 +34,6 @@ namespace UnityEngine
 	public class GUIContent
 	{
 		public static GUIContent none { get { return new GUIContent(); } }
-		public string text = "";
 	}
 
 	public class GUIStyleState

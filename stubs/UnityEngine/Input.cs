@@ -7,15 +7,14 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
 	public static class Input
 	{
 		static List<Touch> s_Touches = new List<Touch>();
+		static List<int> s_Fingers = new List<int>();	// the driver's id of each touch
 		static List<KeyValuePair<int, Vector2?>> s_Queue = new List<KeyValuePair<int, Vector2?>>();
 
 		// driver: screen pixels with the origin at the top left, as the host's listing prints them; applied at the next frame
@@ -23,17 +22,21 @@ namespace UnityEngine
 		public static void TouchMove(int id, float x, float y) { TouchDown(id, x, y); }
 		public static void TouchUp(int id) { s_Queue.Add(new KeyValuePair<int, Vector2?>(id, null)); }
 
-		internal static void Reset() { s_Touches.Clear(); s_Queue.Clear(); }
+		internal static void Reset() { s_Touches.Clear(); s_Fingers.Clear(); s_Queue.Clear(); }
 
 		internal static void BeginFrame()
 		{
-			s_Touches.RemoveAll(t => t.phase == TouchPhase.Ended);
-			for (int i = 0; i < s_Touches.Count; i++)
+			for (int i = s_Touches.Count - 1; i >= 0; i--)
 			{
 				Touch t = s_Touches[i];
 				t.phase = TouchPhase.Stationary;
-				t.deltaPosition = new Vector2(0, 0);
-				s_Touches[i] = t;
+				if (s_Touches[i].phase == TouchPhase.Ended)
+				{
+					s_Touches.RemoveAt(i);
+					s_Fingers.RemoveAt(i);
+				}
+				else
+					s_Touches[i] = t;
 			}
 			List<int> changed = new List<int>();
 			while (s_Queue.Count > 0 && !changed.Contains(s_Queue[0].Key))
@@ -41,17 +44,19 @@ namespace UnityEngine
 				KeyValuePair<int, Vector2?> e = s_Queue[0];
 				s_Queue.RemoveAt(0);
 				changed.Add(e.Key);
-				int i = s_Touches.FindIndex(t => t.fingerId == e.Key);
+				int i = s_Fingers.IndexOf(e.Key);
 				if (i < 0)
 				{
 					if (e.Value.HasValue)
-						s_Touches.Add(new Touch { fingerId = e.Key, position = e.Value.Value, phase = TouchPhase.Began });
+					{
+						s_Touches.Add(new Touch { position = e.Value.Value, phase = TouchPhase.Began });
+						s_Fingers.Add(e.Key);
+					}
 					continue;
 				}
 				Touch touch = s_Touches[i];
 				if (e.Value.HasValue)
 				{
-					touch.deltaPosition = e.Value.Value - touch.position;
 					touch.position = e.Value.Value;
 					touch.phase = TouchPhase.Moved;
 				}

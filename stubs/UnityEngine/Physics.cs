@@ -69,11 +69,7 @@ namespace UnityEngine
 
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
-	public class ControllerColliderHit
-	{
-		public Collider collider;
-		public Vector3 point;
-	}
+	public class ControllerColliderHit { }
 
 	public class Collider : Component
 	{
@@ -84,7 +80,6 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		public override Bounds bounds
@@ -92,7 +87,7 @@ namespace UnityEngine
 			get
 			{
 				Vector3 s = Vector3.Scale(transform.lossyScale, size);
-				return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
+				return new Bounds(transform.position, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
 			}
 		}
 	}
@@ -126,7 +121,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool useGravity = true;
-		public bool isKinematic;
 		public float mass = 1;
 
 		public void AddForce(Vector3 force, ForceMode mode)
@@ -139,16 +133,8 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		const int DefaultRaycastLayers = ~4;
-		static HashSet<int> s_Ignored = new HashSet<int>();
 
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
-		{
-			int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
-			if (ignore)
-				s_Ignored.Add(key);
-			else
-				s_Ignored.Remove(key);
-		}
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
 
 		static List<Collider> Colliders(int layerMask)
 		{
@@ -201,8 +187,6 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody b in Object.FindObjectsOfType(typeof(Rigidbody)))
 			{
-				if (b.isKinematic)
-					continue;
 				if (b.useGravity)
 					b.velocity += gravity * Time.deltaTime;
 				Vector3 p = b.transform.position + b.velocity * Time.deltaTime;

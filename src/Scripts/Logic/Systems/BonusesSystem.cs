@@ -5,10 +5,6 @@ public class BonusesSystem
 {
 	public static int BONUS_VALUE = 25;
 
-	public BonusesSystem()
-	{
-	}
-
 	public void addBonus(BonusType _type, Vector3 _position, Quaternion _rotation)
 	{
 		if (_type == BonusType.RANDOM)
@@ -18,9 +14,7 @@ public class BonusesSystem
 		bonus.transform.position = _position;
 		bonus.transform.rotation = _rotation;
 		bonus.AddComponent<Bonus>().m_type = _type;
-
-		if (RoundManager.instance != null)
-			bonus.transform.parent = RoundManager.instance.m_gameLevel.transform;
+		bonus.transform.parent = RoundManager.instance.m_gameLevel.transform;
 	}
 }
 
