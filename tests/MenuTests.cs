@@ -44,15 +44,6 @@ public class MenuTests
 		Play.Frames(2);
 	}
 
-	private static void WaitFor(Func<bool> done)
-	{
-		for (int i = 0; i < 300 && !done(); i++)
-		{
-			Thread.Sleep(10);
-			Play.Frames(1);
-		}
-	}
-
 	[Fact]
 	public void ContinueRestoresTheCheckpoint()
 	{
@@ -192,7 +183,7 @@ public class MenuTests
 			Play.Tap(500, 600);
 			Play.Frames(1);
 			Assert.Equal("MenuScores", Application.loadedLevelName);
-			WaitFor(() => GameManager.instance.Scores.RetriveStatus != HiscoreTable.EConnectionResult.Unknown);
+			Play.WaitFor(() => GameManager.instance.Scores.RetriveStatus != HiscoreTable.EConnectionResult.Unknown);
 			Play.Frames(1);
 
 			Assert.Equal(HiscoreTable.EConnectionResult.Success, GameManager.instance.Scores.RetriveStatus);
@@ -215,7 +206,7 @@ public class MenuTests
 	{
 		Play.Boot();
 		Play.Tap(500, 600);
-		WaitFor(() => GameManager.instance.Scores.RetriveStatus != HiscoreTable.EConnectionResult.Unknown);
+		Play.WaitFor(() => GameManager.instance.Scores.RetriveStatus != HiscoreTable.EConnectionResult.Unknown);
 		Play.Frames(1);
 		Assert.NotNull(Play.Item("Label", "Connection error"));
 	}
@@ -248,7 +239,7 @@ public class MenuTests
 		{
 			Play.Boot(null, "http://127.0.0.1:" + port + "/missd.php");
 			Play.Tap(500, 600);
-			WaitFor(() => GameManager.instance.Scores.RetriveStatus != HiscoreTable.EConnectionResult.Unknown);
+			Play.WaitFor(() => GameManager.instance.Scores.RetriveStatus != HiscoreTable.EConnectionResult.Unknown);
 			Play.Frames(1);
 			Assert.NotNull(Play.Item("Label", "Data error"));
 			Assert.Equal("", GameManager.instance.Scores.GetInet(0).Name);

@@ -28,6 +28,16 @@ public static class Play
 
 	public static void Wait(float seconds) { Engine.Run(seconds); }
 
+	// frames, with real time between them for an answer over HTTP, until done
+	public static void WaitFor(Func<bool> done)
+	{
+		for (int i = 0; i < 300 && !done(); i++)
+		{
+			System.Threading.Thread.Sleep(10);
+			Frames(1);
+		}
+	}
+
 	public static void Tap(float x, float y)
 	{
 		Input.TouchDown(0, x, y);

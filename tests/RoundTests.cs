@@ -147,8 +147,7 @@ public class RoundTests
 			Assert.Equal("Lilith", GameManager.instance.Scores.GetLocal(0).Name);
 			Assert.Equal(600, GameManager.instance.Scores.GetLocal(0).Points);
 			GameManager.instance.Scores.RetriveScoresFromInternet();
-			for (int i = 0; i < 300 && GameManager.instance.Scores.RetriveStatus == HiscoreTable.EConnectionResult.Unknown; i++)
-				Play.Frames(1);
+			Play.WaitFor(() => GameManager.instance.Scores.RetriveStatus != HiscoreTable.EConnectionResult.Unknown);
 			Assert.Equal("Lilith", GameManager.instance.Scores.GetInet(0).Name);
 			Assert.Equal(600, GameManager.instance.Scores.GetInet(0).Points);
 
