@@ -28,15 +28,15 @@ namespace UnityEngine
 		{
 			for (int i = s_Touches.Count - 1; i >= 0; i--)
 			{
-				Touch t = s_Touches[i];
-				t.phase = TouchPhase.Stationary;
 				if (s_Touches[i].phase == TouchPhase.Ended)
 				{
 					s_Touches.RemoveAt(i);
 					s_Fingers.RemoveAt(i);
+					continue;
 				}
-				else
-					s_Touches[i] = t;
+				Touch t = s_Touches[i];
+				t.phase = TouchPhase.Stationary;
+				s_Touches[i] = t;
 			}
 			List<int> changed = new List<int>();
 			while (s_Queue.Count > 0 && !changed.Contains(s_Queue[0].Key))
