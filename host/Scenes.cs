@@ -20,6 +20,8 @@ public static class Scenes
 	static readonly string[] Effects = {
 		"On hit", "On hit2", "On hit3", "On Hit Stripes", "On hit girl", "Foot Kick 01", "Foot Kick 02", "Shoot", "Smoke Rifle",
 		"Magus Staff Efect", "Magus Cast Effect", "Lightning Cast Effect", "Super Hit Flame", "Destroy", "Destroy Soul", "bullet" };
+	// the effects that the game parents and switches itself, and the bullet that BulletList destroys; the others are one-shots
+	static readonly string[] LastingEffects = { "Magus Staff Efect", "Magus Cast Effect", "Lightning Cast Effect", "Super Hit Flame", "bullet" };
 
 	public static void Register()
 	{
@@ -71,7 +73,13 @@ public static class Scenes
 		foreach (string effect in Effects)
 		{
 			string name = effect;
-			Engine.RegisterResource("Prefab/Effects/" + name, () => Node(name, null, typeof(ParticleEmitter)));
+			Engine.RegisterResource("Prefab/Effects/" + name, () =>
+			{
+				GameObject go = Node(name, null, typeof(ParticleEmitter));
+				if (Array.IndexOf(LastingEffects, name) < 0)
+					go.AddComponent<OneShotEffect>();
+				return go;
+			});
 		}
 		Engine.RegisterResource("Prefab/Trails/Trail_1", () => Node("Trail_1", null));
 		Engine.RegisterResource("Prefab/Effects/MageCastEffectOnTarget", () =>
@@ -417,4 +425,12 @@ public static class Scenes
 		}
 		return model;
 	}
+}
+
+// a one-shot particle effect: its particles are gone after a second, and then it removes itself
+class OneShotEffect : MonoBehaviour
+{
+	void Start() { Invoke("Remove", 1f); }
+
+	void Remove() { Destroy(gameObject); }
 }

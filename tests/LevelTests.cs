@@ -109,6 +109,7 @@ public class LevelTests
 		// the blow lands at frame 62 of the fury; the cinema mode, the GUI hidden, lasts past it
 		Play.Wait(2f);
 		Assert.NotEmpty(list);
+		Assert.Matches("model Player .* playing attack_fury", Play.Screen());
 		Play.Wait(0.1f);
 		Assert.Empty(list);
 		Assert.DoesNotContain("sprite GUI atlas (520, 0)", Play.Screen());

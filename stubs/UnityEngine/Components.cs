@@ -232,11 +232,14 @@ namespace UnityEngine
 		public void Stop() { foreach (AnimationState s in States.Values) { s.enabled = false; s.time = 0; } }
 		public void Stop(string n) { AnimationState s = this[n]; if (s != null) { s.enabled = false; s.time = 0; } }
 
-		// the pose a sample takes is the enabled clip's; it stays when the clip is disabled again
-		public void Sample() { foreach (AnimationState s in States.Values) if (s.enabled) { m_Sampled = s.name; break; } }
+		// the enabled clip on the highest layer, which shows over the lower ones
+		AnimationState Top { get { AnimationState top = null; foreach (AnimationState s in States.Values) if (s.enabled && (top == null || s.layer > top.layer)) top = s; return top; } }
 
-		// driver: the clip the model shows: one that plays, else the one last sampled
-		public string ShownClip { get { foreach (AnimationState s in States.Values) if (s.enabled) return s.name; return m_Sampled; } }
+		// the pose a sample takes is the shown clip's; it stays when the clip is disabled again
+		public void Sample() { if (Top != null) m_Sampled = Top.name; }
+
+		// driver: the clip the model shows: the top one that plays, else the one last sampled
+		public string ShownClip { get { return Top != null ? Top.name : m_Sampled; } }
 
 		internal override void OnCloned() { m_States = null; }
 
