@@ -30,7 +30,10 @@ public static class Host
 			if (w.Length == 0)
 				continue;
 			Console.WriteLine("> " + string.Join(" ", w));
-			if (!Command(w))
+			bool known;
+			try { known = Command(w); }
+			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { known = false; }
+			if (!known)
 				Console.WriteLine("? commands: wait SECONDS, frames N, tap X Y, down ID X Y, move ID X Y, up ID, text VALUE, screen, quit");
 		}
 		return 0;

@@ -111,7 +111,7 @@ public class WaveManager : MonoBehaviour {
 				m_listSpawn[countSpawnWave].m_indexWave = curWaveIndex;
 			}
 			
-			curDeltaTimeSpawn += m_listSpawn[m_listSpawn.Count-1].m_time + 5.0f;
+			curDeltaTimeSpawn = m_listSpawn[m_listSpawn.Count-1].m_time + 5.0f;
 			
 			curWaveIndex += 1;
 		}

@@ -195,6 +195,12 @@ public class LevelTests
 		Assert.NotEmpty(bodies);
 		Vector3 body = ((DieCreature)bodies[0]).transform.position;
 		Assert.True(body.y == 0f && (body - Player.instance.Position).magnitude < 20f, body.ToString());
+		// one with no dead replacement is counted dead all the same
+		Creature second = FirstCreature();
+		second.GetComponent<DieManager>().deadReplacement = null;
+		second.Hp = 0;
+		Play.Frames(3);
+		Assert.DoesNotContain(second, RoundManager.instance.getCreatures().ToArray());
 	}
 
 	[Fact]
@@ -270,5 +276,17 @@ public class LevelTests
 		for (int y = 4; y <= 16; y++)
 			router.PFSMap.setValue(new CellID(19, y), PFSType.BAR);
 		Assert.Null(router.GeneratePath2(from, to));
+
+		// a mobile waits before a path cell that another one holds, and does not cross it
+		Creature mob = PlaceCreature();
+		mob.enabled = false;
+		mob.m_Navigator.stopMove();
+		mob.transform.position = router.GetCoordAtCell(10, 20);
+		mob.m_Navigator.tick();
+		mob.m_Navigator.startMove(new CellID(16, 20));
+		router.PFSMap.setValue(new CellID(12, 20), PFSType.TEMPBAR);
+		for (int i = 0; i < 90; i++)
+			mob.m_Navigator.tick();
+		Assert.Equal(new CellID(11, 20), router.GetCellAtCoords(mob.Position));
 	}
 }

@@ -156,6 +156,10 @@ public class MenuTests
 		Play.Tap(98, 630);
 		Assert.Equal(PlayerSkin.KILL_BILL, model.SkinID);
 		Assert.Equal(PlayerWeapon.KATANA, model.WeaponID);
+		// the pack's check mark goes when one of its two items is changed
+		Assert.Contains("at (98, 580, 46x36)", Play.Screen());
+		Play.Tap(370, 250);
+		Assert.DoesNotContain("at (98, 580, 46x36)", Play.Screen());
 
 		Quaternion before = model.transform.rotation;
 		Drag(900, 400, 700, 400);

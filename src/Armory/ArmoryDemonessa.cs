@@ -74,7 +74,7 @@ public class ArmoryDemonessa : MonoBehaviour
 		m_bRotate = true;
 		const float kMaxForce = 30.0f;
 		const float deltaForce = 15.0f;
-		if (force < Math.Abs(kMaxForce))
+		if (Math.Abs(force) < kMaxForce)
 			m_rotateForce = force;
 		else 
 			m_rotateForce = Math.Sign(force) * kMaxForce;

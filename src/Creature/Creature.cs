@@ -178,9 +178,9 @@ public class Creature : Mobile2 {
 	
 	protected override void init() {
 		base.init();
-		m_curWeapon = Weapon.initByType(this, m_curWeaponType);
 		
 		InitCreature();
+		m_curWeapon = Weapon.initByType(this, m_curWeaponType);
 		
 		m_Animator.Init(this);
 		

@@ -233,7 +233,7 @@ public class GUIPlayerPack : IGUIPlayerItem
 		_player.changeSkin(m_SkinID);
 		_player.changeWeapon(m_WeaponID);
 	}
-	public void updateCheck(int _skinID, int _weaponID) { m_Check.hidden = (m_SkinID != _skinID && m_WeaponID != _weaponID); }
+	public void updateCheck(int _skinID, int _weaponID) { m_Check.hidden = (m_SkinID != _skinID || m_WeaponID != _weaponID); }
 	public void buyProcess()
 	{ 
 		if (Locked)

@@ -327,7 +327,7 @@ public class GUIGame : MonoBehaviour
             {
                 for (int i = 0; i < touchRegistred; ++i)
                 {
-                    if (Application.isEditor)
+                    if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                     {
 					    if (Input.GetMouseButton(i))
 						{
@@ -425,7 +425,7 @@ public class GUIGame : MonoBehaviour
                         // это может быть только если игрок не в хите. промежуточные анимации unity вешает
                         if (Player.instance.getState() != MobileState.HIT)
                         {
-                            if (Application.isEditor || Input.touches[i].phase == TouchPhase.Began)
+                            if ((Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer) || Input.touches[i].phase == TouchPhase.Began)
                             {						
                                 if (m_AttackButton.hitTest(vTouchPos))
                                 {

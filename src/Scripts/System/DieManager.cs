@@ -146,11 +146,15 @@ public class DieManager : MonoBehaviour
             }
 
             // play sound
-            DieCreature t = DeathCreature.GetComponent<DieCreature>();
-            t.Init();
-            t.m_useWeapon = m_live.m_curWeaponType;
-            if (t.SoundSystem != null)
-                t.SoundSystem.PlayDeathVoice();
+            DieCreature t = null;
+            if (deadReplacement)
+            {
+                t = DeathCreature.GetComponent<DieCreature>();
+                t.Init();
+                t.m_useWeapon = m_live.m_curWeaponType;
+                if (t.SoundSystem != null)
+                    t.SoundSystem.PlayDeathVoice();
+            }
 
             if (deadReplacement)
             {

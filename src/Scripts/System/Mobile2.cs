@@ -376,7 +376,7 @@ public class Mobile2 : MonoBehaviour
                 Invoke("eventAnimEndEffect", deltaTime + ae.endTime);
             }
 
-        Player.instance.m_Animator.m_DefDescr.dicAnimEventHit.TryGetValue(animName, out temp);
+        m_Animator.m_DefDescr.dicAnimEventHit.TryGetValue(animName, out temp);
 
         if (temp != null)
             foreach (AnimEvent ae in temp.trailEvents)

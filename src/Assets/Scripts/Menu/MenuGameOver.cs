@@ -20,7 +20,7 @@ public class MenuGameOver : MonoBehaviour
                                       new Rect( 0, 0, GUIWrapper.screenWidth / m_Tile.width, GUIWrapper.screenHeight / m_Tile.height ), false );
         GUI.DrawTexture( new Rect( 0, 0, GUIWrapper.screenWidth, GUIWrapper.screenHeight ), m_Texture, ScaleMode.ScaleToFit );
 
-        GUIWrapper.setupScreenMatrix();
+        GUIWrapper.resetScreenMatrix();
     }
 
     // Update is called once per frame

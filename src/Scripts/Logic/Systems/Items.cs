@@ -181,9 +181,9 @@ public class Weapon : Item
         }
 
         initWeaponEffect();
-        initFireEffectPoints(m_owner.m_modelEffect.transform);
 
         if (m_owner.m_modelEffect != null) {
+            initFireEffectPoints(m_owner.m_modelEffect.transform);
             initTrail(owner.m_modelEffect.transform);
             initTrailHeavy(owner.m_modelEffect.transform);
             if (m_owner.m_type == MobileType.Player) {
@@ -467,7 +467,7 @@ public class Weapon : Item
                 if (attackType == AttackEffect.Simple) {
                     int random = UnityEngine.Random.Range(0, m_listTrail.Count);
                     m_currentTrail = m_listTrail[random];
-                } else if (attackType == AttackEffect.Medium) {
+                } else if (attackType == AttackEffect.Medium && m_listTrailHeavy.Count > 0) {
                     int random = UnityEngine.Random.Range(0, m_listTrailHeavy.Count);
                     m_currentTrail = m_listTrailHeavy[random];
                 } else {

@@ -145,18 +145,22 @@ public class Animator : MonoBehaviour
             case AnimState.FinishHit:
                 m_curAnimName = "finish";
                 AnimationState finishHitState = m_animation[m_curAnimName];
-                finishHitState.wrapMode = WrapMode.Default;
-                finishHitState.layer = 1;
 
                 if (finishHitState != null)
                 {
-                    finishHitState = m_owner.m_modelWeapon.animation[m_curAnimName];
                     finishHitState.wrapMode = WrapMode.Default;
                     finishHitState.layer = 1;
 
-                    finishHitState = m_owner.m_modelEffect.animation[m_curAnimName];
-                    finishHitState.wrapMode = WrapMode.Default;
-                    finishHitState.layer = 1;
+                    if (m_owner.m_modelWeapon != null)
+                    {
+                        finishHitState = m_owner.m_modelWeapon.animation[m_curAnimName];
+                        finishHitState.wrapMode = WrapMode.Default;
+                        finishHitState.layer = 1;
+
+                        finishHitState = m_owner.m_modelEffect.animation[m_curAnimName];
+                        finishHitState.wrapMode = WrapMode.Default;
+                        finishHitState.layer = 1;
+                    }
                     allModelPlay(m_curAnimName);
                 }
 
@@ -166,18 +170,22 @@ public class Animator : MonoBehaviour
                 m_curAnimName = "finish2";
                 
                 AnimationState finishHit2State = m_animation[m_curAnimName];
-                finishHit2State.wrapMode = WrapMode.Default;
-                finishHit2State.layer = 1;
 				
                 if (finishHit2State != null)
                 {
-                    finishHit2State = m_owner.m_modelWeapon.animation[m_curAnimName];
                     finishHit2State.wrapMode = WrapMode.Default;
                     finishHit2State.layer = 1;
 
-                    finishHit2State = m_owner.m_modelEffect.animation[m_curAnimName];
-                    finishHit2State.wrapMode = WrapMode.Default;
-                    finishHit2State.layer = 1;
+                    if (m_owner.m_modelWeapon != null)
+                    {
+                        finishHit2State = m_owner.m_modelWeapon.animation[m_curAnimName];
+                        finishHit2State.wrapMode = WrapMode.Default;
+                        finishHit2State.layer = 1;
+
+                        finishHit2State = m_owner.m_modelEffect.animation[m_curAnimName];
+                        finishHit2State.wrapMode = WrapMode.Default;
+                        finishHit2State.layer = 1;
+                    }
                     allModelPlay(m_curAnimName);
                 }
 
@@ -185,10 +193,10 @@ public class Animator : MonoBehaviour
                 return finishHit2StateTime;
             case AnimState.Fury:
                 AnimationState furyState = m_animation["attack_fury"];
-                furyState.wrapMode = WrapMode.Default;
 
                 if (furyState != null)
                 {
+                    furyState.wrapMode = WrapMode.Default;
                     allModelPlay("attack_fury");
                 }
 

@@ -82,6 +82,7 @@ public class Navigator
 			
 		    if (m_Router.PFSMap.getValue(cell) != PFSType.EMPTY) { 
 				m_prevBlocked ++;
+				m_curIndex--;
 				return;
 			} else {
 				m_prevBlocked = 0;

@@ -58,7 +58,7 @@ public class Router : MonoBehaviour
             {
                 for (int k = -1*j; k <= 1*j && exitFlag == false; ++k)
                 {
-            	    if (i == 0 || k == 0) {continue;}
+            	    if (i == 0 && k == 0) {continue;}
     
 					findCell = targetCell.NextID(i, k);
 					if (m_PFSMap.getValue(findCell) == PFSType.EMPTY) {

@@ -80,7 +80,7 @@ namespace GUIWindow
             textStyle.wordWrap = false;
 
             string Value = GUI.TextField( new Rect( 100, 200, windowStyle.normal.background.width - 200, 150 ), m_Name, textStyle );
-            if ( Value.Length < 20 )
+            if ( Value.Length <= 20 )
             {
                 m_Name = Value;
             }
