@@ -252,14 +252,14 @@ public class LevelTests
 		Router router = Router.getInstance();
 		CellID from = new CellID(10, 10);
 		CellID to = new CellID(16, 10);
-		System.Collections.Generic.List<CellID> path = router.GeneratePath2(from, to);
+		System.Collections.Generic.List<CellID> path = router.GeneratePath(from, to);
 		Assert.Equal(7, path.Count);
 		Assert.Equal(from, path[0]);
 		Assert.Equal(to, path[6]);
 
 		for (int y = 4; y <= 16; y++)
 			router.PFSMap.setValue(new CellID(13, y), PFSType.BAR);
-		path = router.GeneratePath2(from, to);
+		path = router.GeneratePath(from, to);
 		Assert.True(path.Count > 7);
 		Assert.Equal(to, path[path.Count - 1]);
 		for (int i = 1; i < path.Count; i++)
@@ -275,7 +275,7 @@ public class LevelTests
 		}
 		for (int y = 4; y <= 16; y++)
 			router.PFSMap.setValue(new CellID(19, y), PFSType.BAR);
-		Assert.Null(router.GeneratePath2(from, to));
+		Assert.Null(router.GeneratePath(from, to));
 
 		// a mobile waits before a path cell that another one holds, and does not cross it
 		Creature mob = PlaceCreature();

@@ -291,7 +291,7 @@ public class Mobile2 : MonoBehaviour
 
             wait = m_Animator.playHit(getHitAnimNum(hitAnim));
             setState(MobileState.HIT);
-            Invoke("OnAttackAnimEnded1", wait);
+            Invoke("OnHitAnimEnded", wait);
 
             if (m_effectFall != null)
                 if (hitAnim == HitAnim.Heavy)
@@ -353,7 +353,7 @@ public class Mobile2 : MonoBehaviour
         setState(MobileState.NONE);
     }
 
-    public virtual void OnAttackAnimEnded1()
+    public virtual void OnHitAnimEnded()
     {
         m_model.transform.position = transform.position;
 

@@ -227,9 +227,9 @@ public class Animator : MonoBehaviour
             case AnimState.Attack:
                 
                 int attackIndex = UnityEngine.Random.Range(0, curDescr.AttackNames.Length);
-                AnimationState state3 = m_animation[curDescr.AttackNames[attackIndex]];
+                AnimationState attackState = m_animation[curDescr.AttackNames[attackIndex]];
 
-                if (state3 != null)
+                if (attackState != null)
                 {
                     if (useCrossFade)
                     {
@@ -267,7 +267,7 @@ public class Animator : MonoBehaviour
                     m_curAnimName = curDescr.AttackNames[attackIndex];
                 }
 
-                return (state3 != null) ? state3.clip.length / curDescr.AttackSpeeds[attackIndex] : 0.0f;
+                return (attackState != null) ? attackState.clip.length / curDescr.AttackSpeeds[attackIndex] : 0.0f;
             default:
                 return 0.0f;
         }

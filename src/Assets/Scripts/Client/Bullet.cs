@@ -68,9 +68,9 @@ public class Bullet
 
         if (Physics.Raycast(prevVector, m_speedVector, out hit, deltaSpeed, mask))
         {
-            foreach (GameObject Neff in m_HitEffectShootVSAnyList)
+            foreach (GameObject effect in m_HitEffectShootVSAnyList)
             {
-                GameObject.Instantiate(Neff, m_model.transform.position, m_model.transform.rotation);
+                GameObject.Instantiate(effect, m_model.transform.position, m_model.transform.rotation);
             }
 
             if (hit.transform.gameObject.tag == "Player")

@@ -144,11 +144,11 @@ public class Navigator
 	
     public void startMove(CellID _DstCell) {
         if (m_Path.Count == 0) {
-        	CellID targetCell = m_Router.GetNearCellAtCell2(_DstCell, m_owner.PositionCell); 
+        	CellID targetCell = m_Router.GetNearCellAtCell(_DstCell, m_owner.PositionCell); 
 		    
             PFSType type = m_Router.PFSMap.getValue(m_owner.PositionCell);
 			m_Router.PFSMap.setValue(m_owner.PositionCell, PFSType.EMPTY);
-			List<CellID> newPath = m_Router.GeneratePath2(m_owner.PositionCell, targetCell);
+			List<CellID> newPath = m_Router.GeneratePath(m_owner.PositionCell, targetCell);
             m_Router.PFSMap.setValue(m_owner.PositionCell, type);
     		
 			if (newPath != null && newPath.Count > 1) {

@@ -43,7 +43,7 @@ public class Router : MonoBehaviour
     }
 	
     // найти ближайшую свободную ячейку от targetCell до сclosedCell
-    public CellID GetNearCellAtCell2(CellID targetCell, CellID fromCell) {
+    public CellID GetNearCellAtCell(CellID targetCell, CellID fromCell) {
 		CellID nearCell = targetCell;
 		CellID findCell = targetCell;
 
@@ -75,7 +75,7 @@ public class Router : MonoBehaviour
 	}
 
 	// ищем путь между _SrcCell - _DstCell
-	public List<CellID> GeneratePath2(CellID _SrcCell, CellID _DstCell) {
+	public List<CellID> GeneratePath(CellID _SrcCell, CellID _DstCell) {
 		
 		m_CellsData.Clear ();
 		m_Front.Clear ();
@@ -190,12 +190,12 @@ public class Router : MonoBehaviour
 		float distanceToDest = (_RouteCost + _CurrCellId.GetDistance(_DstCell));
 		
 		// обновить запись по ячейке
-		List<CellID> dummy = (List<CellID>) m_Front[distanceToDest];
-		if (null == dummy) {
-			dummy = new List<CellID>();
-			m_Front[distanceToDest] = dummy;
+		List<CellID> cells = (List<CellID>) m_Front[distanceToDest];
+		if (null == cells) {
+			cells = new List<CellID>();
+			m_Front[distanceToDest] = cells;
 		}
-		dummy.Add(_CurrCellId);
+		cells.Add(_CurrCellId);
 	}
 	
 	// сортированная коллекция неизученных клеток

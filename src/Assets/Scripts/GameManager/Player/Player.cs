@@ -597,7 +597,7 @@ public class Player : Mobile2
 
     void Die()
     {
-		CancelInvoke("OnAttackAnimEnded1");
+		CancelInvoke("OnHitAnimEnded");
 		m_Animator.animation.Stop();
         if (m_modelWeapon != null)
         {
@@ -651,12 +651,12 @@ public class Player : Mobile2
 
             timeAnim = m_Animator.playHit(getHitAnimNum(hitAnim));
             setState(MobileState.HIT);
-            Invoke("OnAttackAnimEnded1", timeAnim);
+            Invoke("OnHitAnimEnded", timeAnim);
 	    }
 		return timeAnim;
     }
 	
-    override public void OnAttackAnimEnded1()
+    override public void OnHitAnimEnded()
     {
         m_model.transform.position = base.transform.position;
     	setState(MobileState.NONE);
