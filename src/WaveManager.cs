@@ -152,7 +152,7 @@ public class WaveManager : MonoBehaviour {
 				
 				CellID cellID = Router.getInstance().GetCellAtCoords(m_spawnPoints[m_curSpawnPoint].position);
 				
-				if((int)Router.getInstance().PFSMap.getValue(cellID) != (int)PFSType.EMPTY)
+				if(Router.getInstance().PFSMap.getValue(cellID) != PFSType.EMPTY)
 				{
 					m_curSpawnPoint += 1;
 					

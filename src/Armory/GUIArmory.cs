@@ -93,7 +93,7 @@ public class GUIArmory : MonoBehaviour
 		m_Background = _builder.AddElement(1, base.gameObject, 0, 768, 1536, 768, Mathf.FloorToInt(GUICamera.halfWidth) - 768, 0);
 		m_Background.hidden = false;
 
-		m_InfoRect = new Rect((float)(x + 232), 699f, 207f, 48f);
+		m_InfoRect = new Rect(x + 232, 699f, 207f, 48f);
 
 		m_backPress = _builder.AddElement(0, base.gameObject, 248, 1695, 198, 76, x + 9, 685);
 		m_backPress.hidden = true;
@@ -105,27 +105,27 @@ public class GUIArmory : MonoBehaviour
 
 		// Skins.
 		m_Items.Add(new GUIPlayerSkin(PlayerSkin.TOWEL, 
-		                              new Rect ((float)x + 32f, 60f, 92f, 99f), 
+		                              new Rect (x + 32f, 60f, 92f, 99f), 
 		                              _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 78, -3),
 		                              string.Empty
                                       ));
 
 		m_Items.Add(new GUIPlayerSkin(PlayerSkin.LARA, 
-		                              new Rect ((float)x + 147f, 59f, 92f, 99f), 
+		                              new Rect (x + 147f, 59f, 92f, 99f), 
 	                                  _builder.AddElement(0, base.gameObject, 496 ,1695, 46, 36, x + 193, 122),
 		                              _builder.AddElement(0, base.gameObject, 733, 1695, 92, 99, x + 147, 59),
 		                              "Not unlocked yet"
 		                              ));
 
 		m_Items.Add(new GUIPlayerSkin(PlayerSkin.REMBO, 
-		                              new Rect ((float)x + 246f, 60f, 92f, 99f), 
+		                              new Rect (x + 246f, 60f, 92f, 99f), 
 		                              _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 292, 123),
 		                              _builder.AddElement(0, base.gameObject, 632 ,1695, 95, 99, x + 246, 61),
 			                          "Not unlocked yet"
 		                              ));
 		
         m_Items.Add(new GUIPlayerSkin(PlayerSkin.CORSETTE, 
-		                              new Rect ((float)x + 350, 62f, 92f, 99f), 
+		                              new Rect (x + 350, 62f, 92f, 99f), 
 		                              _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 396, 125),
 		                              _builder.AddElement(0, base.gameObject, 733, 1695, 92, 99, x + 350, 62),
 			                          "You should complete game for unlock this item"
@@ -133,21 +133,21 @@ public class GUIArmory : MonoBehaviour
 
 		// Packs.
 		m_Items.Add(new GUIPlayerPack(PlayerSkin.KILL_BILL, PlayerWeapon.KATANA,
-		                              new Rect ((float)x + 52, 580f, 92f, 99f), 
+		                              new Rect (x + 52, 580f, 92f, 99f), 
 		                              _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 92, 643),
 		                              _builder.AddElement(0, base.gameObject, 453 ,1695, 33, 44, x + 111, 635),
 			                          "Available as in-app purchase only"
 		                              ));
 
 		m_Items.Add(new GUIPlayerPack(PlayerSkin.DART_VADER, PlayerWeapon.LIGHT_SABER,
-		                              new Rect ((float)x + 194, 582f, 92f, 99f), 
+		                              new Rect (x + 194, 582f, 92f, 99f), 
 		                              _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 240, 645),
 		                              _builder.AddElement(0, base.gameObject, 453, 1695, 33, 44, x + 253, 637),
 		                              "Available as in-app purchase only"
 		                              ));
 
 		m_Items.Add(new GUIPlayerPack(PlayerSkin.BASEBALL, PlayerWeapon.BASEBALL_BAT,
-		                              new Rect ((float)x + 323, 583f, 92f, 99f), 
+		                              new Rect (x + 323, 583f, 92f, 99f), 
 		                              _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 369, 646),
 		                              _builder.AddElement(0, base.gameObject, 453, 1695, 33, 44, x + 382, 638),
 		                              "Available as in-app purchase only"
@@ -155,61 +155,61 @@ public class GUIArmory : MonoBehaviour
 
 		// Weapons.
 		m_Items.Add(new GUIPlayerWeapon(PlayerWeapon.HAND, 
-		                                new Rect((float)x + 66, 210f, 92f, 99f), 
+		                                new Rect(x + 66, 210f, 92f, 99f), 
 		                                _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 112, 273),
 			                            string.Empty
 		                                ));
 
 		m_Items.Add(new GUIPlayerWeapon(PlayerWeapon.BRUSH, 
-		                                new Rect((float)x + 194, 207f, 92f, 99f), 
+		                                new Rect(x + 194, 207f, 92f, 99f), 
 		                                _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 240, 270),
 			                            string.Empty
 		                                ));
 
 		m_Items.Add(new GUIPlayerWeapon(PlayerWeapon.WHIP, 
-		                                new Rect((float)x + 325, 202f, 92f, 99f), 
+		                                new Rect(x + 325, 202f, 92f, 99f), 
 		                                _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 371, 265),
 		                                _builder.AddElement(0, base.gameObject, 926, 1695, 97, 101, x + 325, 203),
 		                                "Not unlocked yet"
 		                                ));
 
 		m_Items.Add(new GUIPlayerWeapon(PlayerWeapon.SWORD, 
-		                                new Rect((float)x + 63, 302f, 92f, 99f), 
+		                                new Rect(x + 63, 302f, 92f, 99f), 
 		                                _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 109, 365),
 		                                _builder.AddElement(0, base.gameObject, 5, 1774, 100, 103, x + 63, 303),
 										"Not unlocked yet"
 		                                ));
 
 		m_Items.Add(new GUIPlayerWeapon(PlayerWeapon.BLACKSMITH_HAMMER, 
-		                                new Rect((float)x + 193, 310f, 92f, 99f), 
+		                                new Rect(x + 193, 310f, 92f, 99f), 
 		                                _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 239, 373),
 		                                _builder.AddElement(0, base.gameObject, 111, 1774, 92, 99, x + 193, 311),
                                         "Not unlocked yet"
 		                                ));
 
 		m_Items.Add(new GUIPlayerWeapon(PlayerWeapon.EXECUTIONER_AXE, 
-		                                new Rect((float)x + 325, 307f, 92f, 99f), 
+		                                new Rect(x + 325, 307f, 92f, 99f), 
 		                                _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 371, 370),
 		                                _builder.AddElement(0, base.gameObject, 542, 1695, 87, 104, x + 325, 307),
                                         "Not unlocked yet"
 		                                ));
 
 		m_Items.Add(new GUIPlayerWeapon(PlayerWeapon.BUTCHER_KNIFE, 
-		                                new Rect((float)x + 65, 411f, 92f, 99f), 
+		                                new Rect(x + 65, 411f, 92f, 99f), 
 		                                _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 111, 474),
 		                                _builder.AddElement(0, base.gameObject, 206, 1774, 92, 105, x + 66, 411),
                                         "Not unlocked yet"
 		                                ));
 
 		m_Items.Add(new GUIPlayerWeapon(PlayerWeapon.GUITAR, 
-		                                new Rect((float)x + 194, 420f, 92f, 99f), 
+		                                new Rect(x + 194, 420f, 92f, 99f), 
 		                                _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 240, 483),
 		                                _builder.AddElement(0, base.gameObject, 303, 1781, 89, 99, x + 195, 420),
                                         "You should complete game for unlock this item"
 		                                ));
 
 		m_Items.Add(new GUIPlayerWeapon(PlayerWeapon.GOLF_SHAFT, 
-		                                new Rect((float)x + 326, 426f, 92f, 99f), 
+		                                new Rect(x + 326, 426f, 92f, 99f), 
 		                                _builder.AddElement(0, base.gameObject, 496, 1695, 46, 36, x + 372, 489),
 		                                _builder.AddElement(0, base.gameObject, 393, 1774, 92, 99, x + 326, 426),
 				                       "You should complete game for unlock this item"

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // ********************************************************
-// –≠—В–Њ—В —Б–Ї—А–Є–њ—В –Њ–±—А–∞–±–∞—В—Л–≤–∞–µ—В –њ–Њ—П–≤–ї–µ–љ–Є—П —Б—Г—Й–µ—Б—В–≤
+// Этот скрипт обрабатывает появления существ
 public class SpawnManager : MonoBehaviour
 {
 	public static 	SpawnManager 			instance;

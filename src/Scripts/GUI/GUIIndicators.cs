@@ -37,7 +37,7 @@ public class GUIIndicators : MonoBehaviour
 
 	public void setLifePercent(int percent)
 	{
-		float val = (float)percent/100.0f;
+		float val = percent/100.0f;
 
 		// Set new position
 		m_LifeIndicator.lowerLeftUV = new Vector2(143, 22 + 122 * (1 - val));
@@ -49,7 +49,7 @@ public class GUIIndicators : MonoBehaviour
 	
 	public void setFuryPercent(int percent)
 	{
-		float val = (float)percent/100.0f;
+		float val = percent/100.0f;
 
         m_FuryIndicator.lowerLeftUV = new Vector2(27, 22 + 122 * (1 - val));
         m_FuryIndicator.uvDimensions = m_FuryIndicator.builder.PixelSpaceToUVSpace(94, (int)(122 * val));
@@ -60,7 +60,7 @@ public class GUIIndicators : MonoBehaviour
 	
 	public void setBossLifePercent(int percent)
 	{		
-		float val = (float)percent/100.0f;
+		float val = percent/100.0f;
 
         m_BossLifeIndicator.lowerLeftUV = new Vector2(11, 153);
         m_BossLifeIndicator.uvDimensions = m_BossLifeIndicator.builder.PixelSpaceToUVSpace((int)(243 * val), 24);

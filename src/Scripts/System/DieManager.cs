@@ -191,7 +191,7 @@ public class DieManager : MonoBehaviour
 
             goW.transform.parent = RoundManager.instance.m_gameLevel.transform;
             Utils.ActivateHierarchy(tWeapon.gameObject, false);
-            BoxCollider bc = goW.AddComponent<BoxCollider>() as BoxCollider;
+            BoxCollider bc = goW.AddComponent<BoxCollider>();
             Vector3 v = bc.size;
             v.y += 0.04f;
             v.x *= 2.0f;
@@ -227,12 +227,12 @@ public class DieManager : MonoBehaviour
             if (!m_Effect && Time.time >= time_destroy - 0.3f)
             {
                 m_Effect = true;
-                Object p = Resources.Load("Prefab/" + "Effects" + "/" + "Destroy", typeof(GameObject));
+                Object p = Resources.Load("Prefab/Effects/Destroy", typeof(GameObject));
                 GameObject go = (GameObject)Instantiate(p);
                 Vector3 v = new Vector3(m_live.TransformPosition.position.x, m_live.TransformPosition.position.y + 0.2f, m_live.TransformPosition.position.z);
                 go.transform.position = v;
 
-                p = Resources.Load("Prefab/" + "Effects" + "/" + "Destroy Soul", typeof(GameObject));
+                p = Resources.Load("Prefab/Effects/Destroy Soul", typeof(GameObject));
                 go = (GameObject)Instantiate(p);
                 v = new Vector3(m_live.TransformPosition.position.x, m_live.TransformPosition.position.y + 0.2f, m_live.TransformPosition.position.z);
                 go.transform.position = v;

@@ -13,7 +13,7 @@ public class Animator : MonoBehaviour
     public bool m_TwoHandsRegime;
     private Mobile2 m_owner;
 
-    private float m_fSqSpeed;    // vitessse en co carree
+    private float m_fSqSpeed;    // squared speed
 	
    public Animation m_animation;
     private MobileState walkMode = MobileState.MOVE;
@@ -74,7 +74,7 @@ public class Animator : MonoBehaviour
         return n;        
     }
 
-    public float getSqSpeed()   // para determinar velosidad de nuestro personadje
+    public float getSqSpeed()   // how fast our character moves
     {
         return m_fSqSpeed;
     }	

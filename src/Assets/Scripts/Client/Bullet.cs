@@ -51,7 +51,7 @@ public class Bullet
         float deltaSpeed = m_speed * Time.deltaTime;
         m_model.transform.position = m_model.transform.position + m_speedVector * deltaSpeed;
 
-        Quaternion cameraQ = ((CameraControl)CameraControl.instance).transform.rotation;
+        Quaternion cameraQ = CameraControl.instance.transform.rotation;
 		Vector3 cameraV = cameraQ.eulerAngles;
 		cameraV.x -= 90;
 		cameraQ = Quaternion.Euler(cameraV);

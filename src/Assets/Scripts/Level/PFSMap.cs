@@ -55,9 +55,8 @@ public class PFSMap
 
     public PFSType getValue(int x, int y)
     {
-    	int newX = x;
-        if (IsOutOfGrid(newX, y)) { return PFSType.BAR; }
-        return (PFSType) m_Map[newX - m_MinCellX][y - m_MinCellY];
+        if (IsOutOfGrid(x, y)) { return PFSType.BAR; }
+        return (PFSType) m_Map[x - m_MinCellX][y - m_MinCellY];
     }
 
     /* 

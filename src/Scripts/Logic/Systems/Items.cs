@@ -571,7 +571,7 @@ public class Weapon : Item
                 DamageSystem.instance.m_bulletList.addBullet(bullet);
 
                 foreach (GameObject child in m_ShootEffectList) {
-                    UnityEngine.Object.Instantiate((UnityEngine.Object)child, tr.position, tr.rotation);
+                    UnityEngine.Object.Instantiate(child, tr.position, tr.rotation);
                 }
             }
         }

@@ -14,7 +14,7 @@ public class MainMenu : MonoBehaviour
         if ( GUIManager.instance.IsHaveModal )
             return;
 
-        Vector2 Pos = (Vector2)GUICamera.instance.camera.ScreenToWorldPoint(Input.mousePosition);
+        Vector2 Pos = GUICamera.instance.camera.ScreenToWorldPoint(Input.mousePosition);
 
         if ( Input.GetMouseButtonDown(0) )
         {
@@ -92,8 +92,8 @@ public class MainMenu : MonoBehaviour
 
     void CreateElement( GUIBuilder _builder )
     {
-        int centerShift = Mathf.FloorToInt((float)GUICamera.halfWidth) - 512;
-        _builder.AddElement( 1, gameObject, 0, 0, 1536, 768, Mathf.FloorToInt((float)GUICamera.halfWidth) - 768, 0 );
+        int centerShift = Mathf.FloorToInt(GUICamera.halfWidth) - 512;
+        _builder.AddElement( 1, gameObject, 0, 0, 1536, 768, Mathf.FloorToInt(GUICamera.halfWidth) - 768, 0 );
         m_Play = _builder.AddElement( 0, gameObject, 0, 1544, 231, 143, 702 + centerShift, 59 );
        
         m_Play.hidden = true;
