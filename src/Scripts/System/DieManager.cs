@@ -145,19 +145,14 @@ public class DieManager : MonoBehaviour
                 }
             }
 
-            // play sound
-            DieCreature t = null;
             if (deadReplacement)
             {
-                t = DeathCreature.GetComponent<DieCreature>();
+                // play sound
+                DieCreature t = DeathCreature.GetComponent<DieCreature>();
                 t.Init();
                 t.m_useWeapon = m_live.m_curWeaponType;
                 if (t.SoundSystem != null)
                     t.SoundSystem.PlayDeathVoice();
-            }
-
-            if (deadReplacement)
-            {
 
                 Utils.ActivateHierarchy(gameObject, false);
                 Vector3 forceVector = DeathCreature.transform.position - Player.instance.Position;
